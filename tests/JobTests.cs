@@ -49,6 +49,7 @@ public class JobTests
 
         Assert.Equal(["/C/C:/SnS/usePacket.exe", "/UPpatientID", "12", "/UPfirst", "Ivan", "/UPlast", "Ivanov", "/UPbirthdate", "N/A"],
             drive.Run(IxvoVan, "sterinstock:?id=12%&ln=Ivanov%&fn=Ivan%&bd=nil"));
+        Assert.Equal("/UPbirthdate", drive.Run(IxvoVan, "sterinstock:?id=12%&ln=Ivanov%&fn=Ivan%&bd=")[^1]);
     }
 
     [Fact]
@@ -64,6 +65,7 @@ public class JobTests
 
         Assert.Equal(["/C/C:/Program Files/Sopro Imaging/SOPRO Imaging.exe", "12", "Ivanov \"Big\" Ivan", "Ivan", "01.02.1980"],
             drive.Run(SelmeVan, "sopro:?id=12%&ln=Ivanov \"Big\" Ivan%&fn=Ivan%&bd=01.02.1980"));
+        Assert.Equal("Ivan", drive.Run(SelmeVan, "sopro:?id=12%&ln=Ivanov%&fn=Ivan%&bd=")[^1]);
     }
 
     [Fact]
@@ -98,6 +100,9 @@ public class JobTests
         Assert.Contains("PATBD     = 01.02.1980 ", ini);
         Assert.DoesNotContain("PATID = 9 ", ini);
         Assert.DoesNotContain("Language=EN", ini);
+
+        drive.Run(ScanoraBridge, "scanora:?id=12%&ln=Ivanov%&fn=Ivan%&bd=");
+        Assert.Contains("PATBD     =  ", drive.Lines(@"C:\ProgramData\Scanora\Scanora.ini"));
     }
 
     [Fact]

@@ -19,7 +19,7 @@ namespace IxvoVan.Utils
 
                 if (mainString[i] == '=')
                 {
-                    while (mainString[++i] != '%')
+                    while (++i < mainString.Length && mainString[i] != '%')
                     {
                         someString += mainString[i];
                         if(i == mainString.Length-1)

@@ -13,7 +13,7 @@ namespace ZenreFen.Utils
             {
                 if (link[i] == '=')
                 {
-                    while (link[++i] != '%')
+                    while (++i < link.Length && link[i] != '%')
                     {
                         log += link[i].ToString();
                         if (i == link.Length - 1) break;

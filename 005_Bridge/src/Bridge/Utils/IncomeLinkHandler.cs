@@ -15,7 +15,7 @@ namespace ObdeVio.Utils
             {
                 if (link[i] == '=')
                 {
-                    while (link[++i] != '%')
+                    while (++i < link.Length && link[i] != '%')
                     {
                         preparedString += link[i].ToString();
                         if (i == link.Length - 1)

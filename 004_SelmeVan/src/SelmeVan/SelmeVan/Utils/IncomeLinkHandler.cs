@@ -15,7 +15,7 @@ namespace SelmeVan.Utils
             {
                 if (sopro[i] == '=')
                 {
-                    while (sopro[++i] != '%')
+                    while (++i < sopro.Length && sopro[i] != '%')
                     {
                         ParameterString = ParameterString + sopro[i];
                         if (i == sopro.Length-1)

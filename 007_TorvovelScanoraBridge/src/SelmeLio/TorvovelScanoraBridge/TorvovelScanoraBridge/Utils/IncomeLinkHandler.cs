@@ -13,7 +13,7 @@ namespace TorvovelScanoraBridge.Utils
             for ( int i = 0; i < link.Length; i++ )
             {
                 if ( link[i] != '=' ) continue;
-                while ( link[++i] != '%' )
+                while ( ++i < link.Length && link[i] != '%' )
                 {
                     toAdd += (link[i]);
                     if ( i == link.Length - 1 ) break;
