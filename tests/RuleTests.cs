@@ -30,4 +30,13 @@ public class RuleTests
         Assert.NotEmpty(drive.Command(protocol));
         Assert.False(File.Exists(Path.Combine(drive.Folder, @"C:\ProgramData\" + pathFile)));
     }
+
+    [Fact]
+    public void EvroZoBeforeSoproMadeItsIniStillWritesThePathFile()
+    {
+        using var drive = new Drive();
+        drive.Install(@"C:\Program Files\Sopro Imaging\SOPRO Imaging.exe");
+        drive.Run(EvroZo);
+        Assert.Equal([@"/C/C:\Program Files\Sopro Imaging\SOPRO Imaging.exe"], drive.Lines(@"C:\ProgramData\SoproExecFilePath.txt"));
+    }
 }

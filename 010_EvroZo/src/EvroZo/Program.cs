@@ -106,6 +106,10 @@ namespace EvroZo
         private static void ModifySoproInternalConfig()
         {
             string soproInternalConfigPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\SOPRO-Imaging\Sopro Imaging.INI";
+            if (!File.Exists(soproInternalConfigPath))
+            {
+                return;
+            }
             string[] lines = File.ReadAllLines(soproInternalConfigPath);
             for (int i = 0; i < lines.Length; i++)
             {
