@@ -13,7 +13,7 @@ public sealed class Drive : IDisposable
 
     public Drive() => Directory.CreateDirectory(Folder);
 
-    public void Dispose() => Directory.Delete(Folder, true);
+    public void Dispose() => Process.Start("rm", ["-rf", Folder]).WaitForExit();
 
     /// <summary>Puts stubs/imaging on the drive at a Windows path.</summary>
     public void Install(string windowsPath) => Windows("--install", windowsPath);

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Xunit;
 using static Torvovel.Tests.JobTests;
 
@@ -29,6 +30,20 @@ public class RuleTests
         drive.Run(configurator);
         Assert.NotEmpty(drive.Command(protocol));
         Assert.False(File.Exists(Path.Combine(drive.Folder, @"C:\ProgramData\" + pathFile)));
+    }
+
+    [Theory]
+    [InlineData(ZalvoRa)]
+    [InlineData(EvroZo)]
+    [InlineData(ValbeVex)]
+    [InlineData(ZalneLia)]
+    [InlineData(PribeDor)]
+    public void ConfiguratorSearchGoesOnPastAFolderWithAnOverLongPath(string configurator)
+    {
+        using var drive = new Drive();
+        var mkdir = new ProcessStartInfo("mkdir", ["-p", string.Concat(Enumerable.Repeat(new string('a', 200) + "/", 22))]) { WorkingDirectory = drive.Folder };
+        Process.Start(mkdir).WaitForExit();
+        drive.Run(configurator);
     }
 
     [Fact]

@@ -85,6 +85,9 @@ namespace ZalneLia
                     catch (UnauthorizedAccessException)
                     {
                     }
+                    catch (IOException)
+                    {
+                    }
                 }
             }
             else
@@ -109,6 +112,10 @@ namespace ZalneLia
                             return result;
                     }
                     catch (UnauthorizedAccessException)
+                    {
+
+                    }
+                    catch (IOException)
                     {
 
                     }

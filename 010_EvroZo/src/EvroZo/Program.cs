@@ -69,6 +69,10 @@ namespace EvroZo
                     {
                         continue;
                     }
+                    catch (IOException)
+                    {
+                        continue;
+                    }
                 }
             }
             else
@@ -93,6 +97,10 @@ namespace EvroZo
                         }
                     }
                     catch (UnauthorizedAccessException)
+                    {
+                        continue;
+                    }
+                    catch (IOException)
                     {
                         continue;
                     }

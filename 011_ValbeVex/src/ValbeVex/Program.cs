@@ -67,6 +67,7 @@ namespace ValbeVex
                         }
                     }
                     catch (UnauthorizedAccessException) { }
+                    catch (IOException) { }
                 }
             }
             else
@@ -91,6 +92,7 @@ namespace ValbeVex
                         }
                     }
                     catch (UnauthorizedAccessException) { }
+                    catch (IOException) { }
                 }
             }
             return paths;

@@ -82,6 +82,7 @@ namespace ZalvoRa
                         }
                     }
                     catch (UnauthorizedAccessException) { }
+                    catch (IOException) { }
                 }
             }
             else
@@ -105,6 +106,7 @@ namespace ZalvoRa
                         }
                     }
                     catch (UnauthorizedAccessException) { }
+                    catch (IOException) { }
                 }
             }
             return results;

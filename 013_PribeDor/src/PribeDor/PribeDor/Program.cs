@@ -88,6 +88,10 @@ namespace PribeDor
                     {
 
                     }
+                    catch (IOException)
+                    {
+
+                    }
                 }
             }
             else
@@ -112,6 +116,10 @@ namespace PribeDor
                         }
                     }
                     catch (UnauthorizedAccessException)
+                    {
+
+                    }
+                    catch (IOException)
                     {
 
                     }
