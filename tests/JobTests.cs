@@ -18,15 +18,14 @@ public class JobTests
     public const string DbswinExe = @"C:\DBSWIN\bin\DBSWIN.exe";
     public const string ScanoraExe = @"C:\Program Files\Scanora\Scanora.exe";
     public const string VistaSoftExe = @"C:\Program Files\Planmeca\BinariesCore\VistaSoft\VistaSoft.exe";
-    public const string DbswinImport = @"C:\Duerr\temp\\patimport.txt";
+    public const string DbswinImport = @"C:\Duerr\temp\patimport.txt";
     public const string VistaSoftImport = @"C:\Users\Public\Examination\DBSWINLegacySupport\patimport.txt";
 
-    /// <summary>DBSWIN with Dürr's import folder, and ZalvoRa run.</summary>
+    /// <summary>DBSWIN with Dürr's import folder, still empty, and ZalvoRa run.</summary>
     internal static void ConfigureDbswin(Drive drive)
     {
         drive.Install(DbswinExe);
-        Directory.CreateDirectory(Path.Combine(drive.Folder, @"C:\Duerr\temp\"));
-        File.WriteAllText(Path.Combine(drive.Folder, @"C:\Duerr\temp\", "readme.txt"), "");
+        Directory.CreateDirectory(Path.Combine(drive.Folder, @"C:\Duerr\temp"));
         drive.Run(ZalvoRa);
     }
 
@@ -74,11 +73,11 @@ public class JobTests
         using var drive = new Drive();
         ConfigureDbswin(drive);
         Assert.Equal(@"""C:\Program Files\Praktika\Torvovel DBSWIN Bridge\ObdeVio.exe"" %1", drive.Command("dbswin"));
-        Assert.Equal([@"/C/C:\Duerr\temp\", @"/C/C:\DBSWIN\bin\DBSWIN.exe"], drive.Lines(@"C:\ProgramData\DBSWINImportFilePath.txt"));
+        Assert.Equal([@"/C/C:\Duerr\temp", @"/C/C:\DBSWIN\bin\DBSWIN.exe"], drive.Lines(@"C:\ProgramData\DBSWINImportFilePath.txt"));
 
         string[] started = drive.Run(ObdeVio, "dbswin:?num=1\r\n2%&fio=Ivanov; Ivan\nPetrovich%&bd=01.02.1980%&date=2026-03-04");
         Assert.Equal(["Ivanov IvanPetrovich;01.02.1980;04.03.2026;12;;;;;;;"], drive.Lines(DbswinImport));
-        Assert.Contains("/C/C:/DBSWIN/bin/DBSWIN.exe", started);
+        Assert.Equal(["/C/C:/DBSWIN/bin/DBSWIN.exe"], started);
     }
 
     [Fact]

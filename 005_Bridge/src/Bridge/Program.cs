@@ -35,15 +35,13 @@ namespace ObdeVio
             {
                 foreach (Process process in DBSWINCheckingProcess)
                 {
-                    if (process.ProcessName.Equals("Dbswin"))
+                    if (process.ProcessName.Equals("Dbswin", StringComparison.OrdinalIgnoreCase))
                     {
                         SwitchToThisWindow(process.MainWindowHandle, true);
                         break;
                     }
                 }
             }
-
-            Process.Start(BurningPathGetter.getExecFilePath());
         }
 
         private static string ImportField(string value)

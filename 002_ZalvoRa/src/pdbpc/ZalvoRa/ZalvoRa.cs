@@ -35,7 +35,7 @@ namespace ZalvoRa
                 {
                     continue;
                 }
-                var dbswinLocation = findLocation(drive.Name, "\\Duerr\\temp\\");
+                var dbswinLocation = findLocation(drive.Name, "\\Duerr\\temp", true);
                 if (dbswinLocation.Count() > 0)
                 {
                     dbswinImportFilePath = dbswinLocation.First();
@@ -51,7 +51,7 @@ namespace ZalvoRa
         {
             var programDataDir = Environment.ExpandEnvironmentVariables("%ProgramData%");
             StreamWriter sw = new StreamWriter(programDataDir + @"\DBSWINImportFilePath.txt", false, Encoding.Default);
-            sw.WriteLine(Path.GetDirectoryName(dbswinImportFilePath));
+            sw.WriteLine(dbswinImportFilePath);
             sw.WriteLine(dbswinExecPath);
 
             sw.Flush();
