@@ -15,6 +15,7 @@ public class JobTests
     public const string ScanoraBridge = "007_TorvovelScanoraBridge/src/SelmeLio/TorvovelScanoraBridge/TorvovelScanoraBridge/bin/Debug/net48/TorvovelScanoraBridge.exe";
     public const string PribeDor = "013_PribeDor/src/PribeDor/PribeDor/bin/Debug/net48/PribeDor.exe";
     public const string ZenreFen = "012_Utils/src/bin/Debug/net48/ZenreFen.exe";
+    public const string SoproExe = @"C:\Program Files\Sopro Imaging\SOPRO Imaging.exe";
     public const string DbswinExe = @"C:\DBSWIN\bin\DBSWIN.exe";
     public const string ScanoraExe = @"C:\Program Files\Scanora\Scanora.exe";
     public const string VistaSoftExe = @"C:\Program Files\Planmeca\BinariesCore\VistaSoft\VistaSoft.exe";
@@ -55,7 +56,7 @@ public class JobTests
     public void SoproLinkStartsSoproImagingWithTheFourValuesWhole()
     {
         using var drive = new Drive();
-        drive.Install(@"C:\Program Files\Sopro Imaging\SOPRO Imaging.exe");
+        drive.Install(SoproExe);
         string ini = Path.Combine(drive.Folder, @"C:\Users\Doctor\AppData\Local\SOPRO-Imaging\Sopro Imaging.INI");
         File.WriteAllText(ini, "[Acquisition]\nMethode=1\nPort=COM2\n");
         drive.Run(EvroZo);

@@ -32,6 +32,7 @@ public class RuleTests
         Assert.False(File.Exists(Path.Combine(drive.Folder, @"C:\ProgramData\" + pathFile)));
     }
 
+    /// <summary>The search on a drive with no imaging program ends, and the configurator with it, without an exception.</summary>
     [Theory]
     [InlineData(ZalvoRa)]
     [InlineData(EvroZo)]
@@ -50,7 +51,7 @@ public class RuleTests
     public void EvroZoBeforeSoproMadeItsIniStillWritesThePathFile()
     {
         using var drive = new Drive();
-        drive.Install(@"C:\Program Files\Sopro Imaging\SOPRO Imaging.exe");
+        drive.Install(SoproExe);
         drive.Run(EvroZo);
         Assert.Equal([@"/C/C:\Program Files\Sopro Imaging\SOPRO Imaging.exe"], drive.Lines(@"C:\ProgramData\SoproExecFilePath.txt"));
     }
