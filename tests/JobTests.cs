@@ -9,10 +9,10 @@ public class JobTests
     public const string IxvoVan = "001_part/src/bin/Debug/net48/IxvoVan.exe";
     public const string EvroZo = "010_EvroZo/src/EvroZo/bin/Debug/net48/EvroZo.exe";
     public const string SelmeVan = "004_SelmeVan/src/SelmeVan/SelmeVan/bin/Debug/net48/SelmeVan.exe";
-    public const string ZalvoRa = "002_ZalvoRa/src/pdbpc/ZalvoRa/bin/Debug/net48/ZalvoRa.exe";
+    public const string ZalvoRa = "002_ZalvoRa/src/ZalvoRa/bin/Debug/net48/ZalvoRa.exe";
     public const string ObdeVio = "005_Bridge/src/Bridge/bin/Debug/net48/ObdeVio.exe";
     public const string ZalneLia = "008_ZalneLia/src/ZalneLia/bin/Debug/net48/ZalneLia.exe";
-    public const string ScanoraBridge = "007_TorvovelScanoraBridge/src/SelmeLio/TorvovelScanoraBridge/TorvovelScanoraBridge/bin/Debug/net48/TorvovelScanoraBridge.exe";
+    public const string ScanoraBridge = "007_TorvovelScanoraBridge/src/TorvovelScanoraBridge/bin/Debug/net48/TorvovelScanoraBridge.exe";
     public const string PribeDor = "013_PribeDor/src/PribeDor/PribeDor/bin/Debug/net48/PribeDor.exe";
     public const string ZenreFen = "012_Utils/src/bin/Debug/net48/ZenreFen.exe";
     public const string SoproExe = @"C:\Program Files\Sopro Imaging\SOPRO Imaging.exe";
