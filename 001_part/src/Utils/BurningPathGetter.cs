@@ -8,13 +8,13 @@ namespace IxvoVan.Utils
         public static String getExecFilePath() {
 
             string programDataFolder = Environment.ExpandEnvironmentVariables("%ProgramData%");
-            StreamReader myStreamReader = new StreamReader($"{programDataFolder}\\SterinstockExecFilePath.txt");
-            String uselessString = myStreamReader.ReadLine();
+            StreamReader reader = new StreamReader($"{programDataFolder}\\SterinstockExecFilePath.txt");
+            String execFilePath = reader.ReadLine();
                 
-            myStreamReader.Close();
-            myStreamReader.Dispose();
+            reader.Close();
+            reader.Dispose();
 
-            return uselessString;
+            return execFilePath;
         }
 
     }

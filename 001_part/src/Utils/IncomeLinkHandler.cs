@@ -8,31 +8,31 @@ namespace IxvoVan.Utils
         public static List<String> parse(String[] passedLink) {
 
 
-            String mainString = passedLink[0];
+            String link = passedLink[0];
 
-            String someString = "";
+            String value = "";
 
-            List<String> someList = new List<String>();
+            List<String> values = new List<String>();
 
-            for (int i = 0; i < mainString.Length; i++)
+            for (int i = 0; i < link.Length; i++)
             {
 
-                if (mainString[i] == '=')
+                if (link[i] == '=')
                 {
-                    while (++i < mainString.Length && mainString[i] != '%')
+                    while (++i < link.Length && link[i] != '%')
                     {
-                        someString += mainString[i];
-                        if(i == mainString.Length-1)
+                        value += link[i];
+                        if(i == link.Length-1)
                         {
                             break;
                         }
                     }
-                    someList.Add(someString);
-                    someString = "";
+                    values.Add(value);
+                    value = "";
                 }
 
             }
-            return someList;
+            return values;
         }
     }
 }

@@ -9,11 +9,10 @@ namespace ZenreFen.Utils
         public static string getImportFilePath()
         {
             string line;
-            StreamReader clientSoftPath = new StreamReader(Environment.ExpandEnvironmentVariables("%ProgramData%") + "\\VistaSoftImportFilePath.txt");
-            while ((line = clientSoftPath.ReadLine()) != null)
+            StreamReader reader = new StreamReader(Environment.ExpandEnvironmentVariables("%ProgramData%") + "\\VistaSoftImportFilePath.txt");
+            while ((line = reader.ReadLine()) != null)
             {
-                string exec = line;
-                if (exec.Contains("VistaSoft.exe"))
+                if (line.Contains("VistaSoft.exe"))
                 {
                     continue;
                 }
@@ -22,25 +21,24 @@ namespace ZenreFen.Utils
                     break;
                 }
             }
-            clientSoftPath.Close();
-            clientSoftPath.Dispose();
+            reader.Close();
+            reader.Dispose();
             return line;
 
         }
         public static string getExecFilePath()
         {
             string line;
-            StreamReader clientSoftPath = new StreamReader(Environment.ExpandEnvironmentVariables("%ProgramData%") + "\\VistaSoftImportFilePath.txt");
-            while ((line = clientSoftPath.ReadLine()) != null)
+            StreamReader reader = new StreamReader(Environment.ExpandEnvironmentVariables("%ProgramData%") + "\\VistaSoftImportFilePath.txt");
+            while ((line = reader.ReadLine()) != null)
             {
-                string exec = line;
-                if (exec.Contains("VistaSoft.exe"))
+                if (line.Contains("VistaSoft.exe"))
                 {
                     break;
                 }
             }
-            clientSoftPath.Close();
-            clientSoftPath.Dispose();
+            reader.Close();
+            reader.Dispose();
             return line;
 
         }

@@ -7,7 +7,7 @@ namespace ZenreFen.Utils
         public static List<string> parse(string[] passedLink)
         {
             string link = passedLink[0];
-            string log = "";
+            string value = "";
             List<string> parsedDataSet = new List<string>();
             for (int i = 0; i < link.Length; i++)
             {
@@ -15,11 +15,11 @@ namespace ZenreFen.Utils
                 {
                     while (++i < link.Length && link[i] != '%')
                     {
-                        log += link[i].ToString();
+                        value += link[i];
                         if (i == link.Length - 1) break;
                     }
-                    parsedDataSet.Add(log);
-                    log = "";
+                    parsedDataSet.Add(value);
+                    value = "";
                 }
             }
             return parsedDataSet;

@@ -17,7 +17,7 @@ namespace ObdeVio.Utils
                 {
                     while (++i < link.Length && link[i] != '%')
                     {
-                        preparedString += link[i].ToString();
+                        preparedString += link[i];
                         if (i == link.Length - 1)
                             break;
                     }

@@ -8,7 +8,7 @@ namespace TorvovelScanoraBridge.Utils
         public static string getImportFilePath()
         {
             string importFilePath;
-            StreamReader reader      = new StreamReader( Environment.ExpandEnvironmentVariables("%ProgramData%") + "\\scanoraImportFilePath.txt" );
+            StreamReader reader = new StreamReader( Environment.ExpandEnvironmentVariables("%ProgramData%") + "\\scanoraImportFilePath.txt" );
             while ( (importFilePath = reader.ReadLine()) != null )
             {
                 if ( importFilePath.Contains("Scanora.exe")) continue;

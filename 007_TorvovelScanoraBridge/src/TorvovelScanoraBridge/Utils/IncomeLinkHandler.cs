@@ -15,7 +15,7 @@ namespace TorvovelScanoraBridge.Utils
                 if ( link[i] != '=' ) continue;
                 while ( ++i < link.Length && link[i] != '%' )
                 {
-                    toAdd += (link[i]);
+                    toAdd += link[i];
                     if ( i == link.Length - 1 ) break;
                 }
                 properties.Add(toAdd);

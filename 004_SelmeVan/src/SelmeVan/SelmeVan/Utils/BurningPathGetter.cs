@@ -7,8 +7,8 @@ namespace SelmeVan.Utils
     {
         public static string getExecFilePath()
         {
-            StreamReader ReadFile = new StreamReader(Environment.ExpandEnvironmentVariables("%ProgramData%") + "\\SoproExecFilePath.txt");
-            string execFilePath = ReadFile.ReadLine(); ReadFile.Close(); ReadFile.Dispose();
+            StreamReader reader = new StreamReader(Environment.ExpandEnvironmentVariables("%ProgramData%") + "\\SoproExecFilePath.txt");
+            string execFilePath = reader.ReadLine(); reader.Close(); reader.Dispose();
 
             return execFilePath;
         }

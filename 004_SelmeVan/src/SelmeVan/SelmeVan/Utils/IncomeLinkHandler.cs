@@ -6,25 +6,25 @@ namespace SelmeVan.Utils
     {
         public static List<string> parse(string[] passedLink)
         {
-            string sopro = passedLink[0];
+            string link = passedLink[0];
 
-            string ParameterString = "";
-            List <string> parametersCollection = new List<string>();
+            string value = "";
+            List<string> parametersCollection = new List<string>();
 
-            for (int i = 0; i < sopro.Length; i++)
+            for (int i = 0; i < link.Length; i++)
             {
-                if (sopro[i] == '=')
+                if (link[i] == '=')
                 {
-                    while (++i < sopro.Length && sopro[i] != '%')
+                    while (++i < link.Length && link[i] != '%')
                     {
-                        ParameterString = ParameterString + sopro[i];
-                        if (i == sopro.Length-1)
+                        value = value + link[i];
+                        if (i == link.Length-1)
                         {
                             break;
                         }
                     }
-                    parametersCollection.Add (ParameterString);
-                    ParameterString = "";
+                    parametersCollection.Add(value);
+                    value = "";
                 }
             }
             return parametersCollection;
