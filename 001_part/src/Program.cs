@@ -11,15 +11,15 @@ namespace IxvoVan
         static void Main(string[] args)
         {
             List<string> linkParams = Utils.IncomeLinkHandler.parse(args);
-            string testFilePath = Utils.BurningPathGetter.getExecFilePath();
+            string execFilePath = Utils.BurningPathGetter.getExecFilePath();
 
             //0 - номер на пациента
             //1 - фамилия
             //2 - първо име
             //3 - дата на раждане
 
-            string processStringArgs = "/UPpatientID " + QuoteArgument(linkParams[0]) + " /UPfirst " + QuoteArgument(linkParams[2]) + " /UPlast " + QuoteArgument(linkParams[1]) + " /UPbirthdate " + QuoteArgument(linkParams[3].Contains("nil") == true ? "N/A" : linkParams[3]);
-            Process.Start(testFilePath,processStringArgs);
+            string processStringArgs = "/UPpatientID " + QuoteArgument(linkParams[0]) + " /UPfirst " + QuoteArgument(linkParams[2]) + " /UPlast " + QuoteArgument(linkParams[1]) + " /UPbirthdate " + QuoteArgument(linkParams[3].Contains("nil") ? "N/A" : linkParams[3]);
+            Process.Start(execFilePath,processStringArgs);
         }
 
         private static string QuoteArgument(string value)

@@ -14,8 +14,8 @@ namespace ZenreFen
             string birthDate = parsedData[0];
             string lastname = parsedData[1];
             string firstname = parsedData[2];
-            string tdate = parsedData[3].Contains("nil") ? DateTime.Now.ToString("dd.MM.yyyy") : DateTime.Parse(parsedData[3]).ToString("dd.MM.yyyy");
-            string exportLine = $"{lastname};{firstname};{tdate};{birthDate};;;;;;;";
+            string receptionDate = parsedData[3].Contains("nil") ? DateTime.Now.ToString("dd.MM.yyyy") : DateTime.Parse(parsedData[3]).ToString("dd.MM.yyyy");
+            string exportLine = $"{lastname};{firstname};{receptionDate};{birthDate};;;;;;;";
             File.WriteAllText(BurningPathGetter.getImportFilePath() + "\\patimport.txt", exportLine);
             Process vistasoft = new Process();
             vistasoft.StartInfo.FileName = BurningPathGetter.getExecFilePath();

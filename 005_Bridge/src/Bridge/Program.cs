@@ -20,7 +20,7 @@ namespace ObdeVio
             string bdayFromPHP = resultExpression[2];
             string datereceptionFromPHP = resultExpression[3];
 
-            string datereception = datereceptionFromPHP.Contains("nil") ? $"{DateTime.Now.ToString("dd.MM.yyyy")}" : DateTime.Parse(datereceptionFromPHP).ToString("dd.MM.yyyy");
+            string datereception = datereceptionFromPHP.Contains("nil") ? DateTime.Now.ToString("dd.MM.yyyy") : DateTime.Parse(datereceptionFromPHP).ToString("dd.MM.yyyy");
             string fullTemplateForFile = ImportField(fioFromPHP) + ";" + ImportField(bdayFromPHP) + ";" + datereception + ";" + ImportField(inputNumber) + ";;;;;;;";
 
             File.WriteAllText(BurningPathGetter.getImportFilePath() + "\\patimport.txt", fullTemplateForFile);

@@ -13,9 +13,9 @@ namespace SelmeVan
             List<string> receivedParams = IncomeLinkHandler.parse(args);
             string pathToApp = BurningPathGetter.getExecFilePath();
 
-            string Option = $"\"{EscapeArgument(receivedParams[0], true)}\" \"{EscapeArgument(receivedParams[1], true)}\" \"{EscapeArgument(receivedParams[2], true)}\" \"{EscapeArgument(receivedParams[3], true)}\"";
+            string arguments = $"\"{EscapeArgument(receivedParams[0], true)}\" \"{EscapeArgument(receivedParams[1], true)}\" \"{EscapeArgument(receivedParams[2], true)}\" \"{EscapeArgument(receivedParams[3], true)}\"";
 
-            System.Diagnostics.Process.Start(pathToApp, Option);
+            Process.Start(pathToApp, arguments);
         }
 
         static string EscapeArgument(string value, bool quoted)
