@@ -35,10 +35,10 @@ namespace ZalvoRa
                 {
                     continue;
                 }
-                var dbswinLocation = findLocation(drive.Name, "\\Duerr\\temp", true);
-                if (dbswinLocation.Count() > 0)
+                var importFolderLocation = findLocation(drive.Name, "\\Duerr\\temp", true);
+                if (importFolderLocation.Count() > 0)
                 {
-                    dbswinImportFilePath = dbswinLocation.First();
+                    dbswinImportFilePath = importFolderLocation.First();
                     break;
                 }
             }

@@ -12,9 +12,9 @@ namespace TalraVo
 
         private static void ModifyRegistry()
         {
-            string Namespace = @"pmbridge";
-            string NamespaceCommand = @"pmbridge\shell\open\command";
-            string Command = @Environment.ExpandEnvironmentVariables(@"%ProgramFiles%\Praktika\Torvovel Planmeca Bridge\TorvovelPMBridge.exe");
+            string protocol = @"pmbridge";
+            string protocolCommandKey = @"pmbridge\shell\open\command";
+            string bridgePath = Environment.ExpandEnvironmentVariables(@"%ProgramFiles%\Praktika\Torvovel Planmeca Bridge\TorvovelPMBridge.exe");
             RegistryKey rk;
 
             if (Environment.Is64BitOperatingSystem)
@@ -26,13 +26,13 @@ namespace TalraVo
                 rk = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32);
             }
 
-            RegistryKey nsRk = rk.CreateSubKey(Namespace, true);
-            nsRk.SetValue("", @"URL:pmbridge");
-            nsRk.SetValue("URL Protocol", @"");
-            nsRk.Close();
+            RegistryKey protocolKey = rk.CreateSubKey(protocol, true);
+            protocolKey.SetValue("", @"URL:pmbridge");
+            protocolKey.SetValue("URL Protocol", @"");
+            protocolKey.Close();
 
-            nsRk = rk.CreateSubKey(NamespaceCommand, true);
-            nsRk.SetValue("", "\"" + Command + "\" %1");
+            protocolKey = rk.CreateSubKey(protocolCommandKey, true);
+            protocolKey.SetValue("", "\"" + bridgePath + "\" %1");
         }
     }
 }

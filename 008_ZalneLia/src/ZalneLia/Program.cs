@@ -63,10 +63,7 @@ namespace ZalneLia
             List<String> result = new List<String>();
             if (!directory)
             {
-                var f3 = from dirs in Directory.EnumerateFiles(root).Where
-                             (m => m.Contains(searchTerm))
-                         select dirs;
-                foreach (string file in f3)
+                foreach (string file in Directory.EnumerateFiles(root).Where(m => m.Contains(searchTerm)))
                 {
                     result.Add(file);
 
@@ -92,12 +89,9 @@ namespace ZalneLia
             }
             else
             {
-                var f3 = from dirs in Directory.EnumerateDirectories(root).Where
-                             (m => m.Contains(searchTerm))
-                         select dirs;
-                foreach (string file in f3)
+                foreach (string dir in Directory.EnumerateDirectories(root).Where(m => m.Contains(searchTerm)))
                 {
-                    result.Add(file);
+                    result.Add(dir);
 
                     if (result.Count > 0)
                         return result;

@@ -47,7 +47,7 @@ namespace BrilaRen
             "  </CommunicationPartners>\n" +
             "</SlidaConfiguration>");
 
-            Byte[] configTxt = System.Text.Encoding.ASCII.GetBytes(sb.ToString());
+            Byte[] configTxt = Encoding.ASCII.GetBytes(sb.ToString());
             foreach(Byte b in configTxt)
             {
                 fs.WriteByte(b);

@@ -16,12 +16,12 @@ namespace EvroZo
             ModifySoproInternalConfig();
             foreach (DriveInfo drive in DriveInfo.GetDrives())
             {
-                if (drive.IsReady == true)
+                if (drive.IsReady)
                 {
-                    IEnumerable<string> soproDirectoryPath = findLocation(drive.Name, @"\Sopro Imaging\SOPRO Imaging.exe");
-                    if (soproDirectoryPath.Count() > 0)
+                    IEnumerable<string> soproExecPaths = findLocation(drive.Name, @"\Sopro Imaging\SOPRO Imaging.exe");
+                    if (soproExecPaths.Count() > 0)
                     {
-                        soproExecFilePath = soproDirectoryPath.First();
+                        soproExecFilePath = soproExecPaths.First();
                         break;
                     }
                 }
@@ -43,7 +43,7 @@ namespace EvroZo
         private static IEnumerable<string> findLocation(string root, string searchTerm, bool directory = false)
         {
             List<string> filePaths = new List<string>();
-            if (directory == false)
+            if (!directory)
             {
 
                 foreach (string filePath in Directory.EnumerateFiles(root).Where(m => m.Contains(searchTerm)))
@@ -136,24 +136,24 @@ namespace EvroZo
             string sopro = "sopro";
             string path = "sopro\\shell\\open\\command";
             RegistryKey key;
-            RegistryKey subKey;
+            RegistryKey baseKey;
             string soproBridgeLocation = Environment.ExpandEnvironmentVariables(@"%ProgramFiles%") + @"\Praktika\Torvovel Sopro Bridge\SelmeVan.exe";
             if (Environment.Is64BitOperatingSystem)
             {
-                subKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
+                baseKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry64);
             }
             else
             {
-                subKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32);
+                baseKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32);
             }
 
-            key = subKey.CreateSubKey(sopro, true);
+            key = baseKey.CreateSubKey(sopro, true);
             key.SetValue("", "URL:sopro");
             key.SetValue("URL Protocol", "");
             key.Close();
 
-            key = subKey.CreateSubKey(path, true);
-            key.SetValue("", @"" + '"' + soproBridgeLocation + @""" %1");
+            key = baseKey.CreateSubKey(path, true);
+            key.SetValue("", "\"" + soproBridgeLocation + "\" %1");
         }
 
 

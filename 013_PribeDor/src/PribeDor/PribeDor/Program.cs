@@ -132,7 +132,7 @@ namespace PribeDor
         static void ModifyRegistry()
         {
             string subKey = "VISTASOFT";
-            string subKey2 = @"VISTASOFT\shell\open\command";
+            string commandSubKey = @"VISTASOFT\shell\open\command";
             string filePath = Environment.ExpandEnvironmentVariables("%ProgramFiles%") + @"\Praktika\Torvovel VistaSoft Bridge\ZenreFen.exe";
 
             RegistryKey rk;
@@ -153,7 +153,7 @@ namespace PribeDor
 
             sk1.Close();
 
-            sk1 = rk.CreateSubKey(subKey2, true);
+            sk1 = rk.CreateSubKey(commandSubKey, true);
 
             sk1.SetValue("", "\"" + filePath + "\" %1");
         }
